@@ -66,4 +66,11 @@ public partial class _Default : System.Web.UI.Page
     }
     }
  }//结束eXunTextList_DataBound方法
+
+ //管理员保存或删除留言后 刷新留言列表和留言内容
+ public void EditView_Changed(object sender, EventArgs e)
+ {
+    milaRiaTextList.DataBind();
+    TextView.DataBind();
+ }
 } //结束类
