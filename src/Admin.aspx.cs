@@ -105,6 +105,7 @@ public partial class Admin : System.Web.UI.Page
     }
     protected void updateConfig_Click(object sender, EventArgs e)
     {
+        defaultTable.Visible = true;
         try
         {
             //处理文件操作
