@@ -21,12 +21,12 @@
     <asp:FormView ID="TextView" runat="server" DataSourceID="TextViewSource">
         <ItemTemplate>
             <table>
-                <tr><td rowspan="6"><img src='<%# Eval("headpic") %>' alt="" /><br />第<%# Eval("num") %>条</td>
-                    <td>留言人：<%# Eval("username") %></td><td>QQ：<%# Eval("oicq") %></td></tr>
-                <tr><td>Email：<%# Eval("email") %></td><td>主页：<%# Eval("homepage") %></td></tr>
-                <tr><td>地址：<%# Eval("address") %></td><td>IP：<%# Eval("ip") %></td></tr>
+                <tr><td rowspan="6"><img src='<%# HttpUtility.HtmlEncode(Eval("headpic")) %>' alt="" /><br />第<%# Eval("num") %>条</td>
+                    <td>留言人：<%# HttpUtility.HtmlEncode(Eval("username")) %></td><td>QQ：<%# HttpUtility.HtmlEncode(Eval("oicq")) %></td></tr>
+                <tr><td>Email：<%# HttpUtility.HtmlEncode(Eval("email")) %></td><td>主页：<%# HttpUtility.HtmlEncode(Eval("homepage")) %></td></tr>
+                <tr><td>地址：<%# HttpUtility.HtmlEncode(Eval("address")) %></td><td>IP：<%# HttpUtility.HtmlEncode(Eval("ip")) %></td></tr>
                 <tr><td colspan="2"><%# Eval("info") %></td></tr>
-                <tr><td colspan="2">标题：<%# Eval("title") %>（<%# Eval("time") %>）</td></tr>
+                <tr><td colspan="2">标题：<%# HttpUtility.HtmlEncode(Eval("title")) %>（<%# HttpUtility.HtmlEncode(Eval("time")) %>）</td></tr>
                 <tr><td colspan="2"><%# Eval("filtrateCode") %></td></tr>
                 <tr><td colspan="3"><%# Eval("recontent") %></td></tr>
             </table>

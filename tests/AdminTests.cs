@@ -30,7 +30,7 @@ public class AdminTests
     {
         admin.Get("Admin.aspx");
         string config = System.Net.WebUtility.HtmlDecode(Regex.Match(admin.Html, "<textarea [^>]*>\r?\n(.*?)</textarea>", RegexOptions.Singleline).Groups[1].Value);
-        admin.Post("ctl00$main$configEdit", Regex.Replace(config, "(key=\"" + key + "\" value=\")[^\"]*", "${1}" + value), "ctl00$main$updateConfig", "更新配置");
+        admin.Post("ctl00$main$configEdit", Site.WithSetting(config, key, value), "ctl00$main$updateConfig", "更新配置");
         Assert.Contains("更新成功", admin.Html);
         Site.Restarting();
     }

@@ -29,10 +29,11 @@ public class HomeTests
     [Fact]
     public void ReadAMessageAsVisitorAndAsAdmin()
     {
-        site.AddMessage("阅读者", "[b]粗[/b] [url]http://example.com/[/url] [/微笑] <i>斜</i>", "10.1.2.3");
+        site.AddMessage("<u>阅读者</u>", "[b]粗[/b] [url]http://example.com/[/url] [/微笑] <i>斜</i>", "10.1.2.3");
         var visitor = new Browser();
         visitor.Get("Default.aspx");
         visitor.Click("查看", "阅读者");
+        Assert.Contains("留言人：&lt;u&gt;阅读者&lt;/u&gt;", visitor.Html);
         Assert.Contains("<b>粗</b> <a href=\"http://example.com/\" target=\"_blank\">http://example.com/</a> <img src='images/facepic/face1.gif' border='0'> &lt;i&gt;斜&lt;/i&gt;", visitor.Html);
         Assert.Contains("IP：10.1.*.*", visitor.Html);
         Assert.Contains("详细信息不可见", visitor.Html);

@@ -44,10 +44,10 @@ public class Site : IDisposable
     }
 
     // adds a message newer than all others, so that it heads the list; gives its EXID
-    public string AddMessage(string username, string content, string ip = "127.0.0.1", string auditing = "0")
+    public string AddMessage(string username, string content, string ip = "127.0.0.1")
     {
-        return Sql("INSERT INTO milaRia_Text (username, title, content, headpic, ip, ipclime, ipinfo, auditing, time) VALUES ('"
-            + username + "', '标题', '" + content + "', 'images/headpic/image1.gif', '" + ip + "', '局域网', '私有地址', " + auditing
+        return Sql("INSERT INTO milaRia_Text (username, title, content, headpic, ip, ipclime, ipinfo, time) VALUES ('"
+            + username + "', '标题', '" + content + "', 'images/headpic/image1.gif', '" + ip + "', '局域网', '私有地址'"
             + ", (SELECT datetime(COALESCE(MAX(time), datetime('now', 'localtime')), '+1 second') FROM milaRia_Text)); SELECT last_insert_rowid();");
     }
 
@@ -55,9 +55,13 @@ public class Site : IDisposable
     public void Setting(string key, string value)
     {
         string file = Path.Combine(Root, "Web.config");
-        string config = Regex.Replace(File.ReadAllText(file), "(key=\"" + key + "\" value=\")[^\"]*", "${1}" + value);
-        File.WriteAllText(file, config);
+        File.WriteAllText(file, WithSetting(File.ReadAllText(file), key, value));
         Restarting();
+    }
+
+    public static string WithSetting(string config, string key, string value)
+    {
+        return Regex.Replace(config, "(key=\"" + key + "\" value=\")[^\"]*", "${1}" + value);
     }
 
     // fastcgi-mono-server4 loses a request that comes while the site restarts after a change to Web.config
