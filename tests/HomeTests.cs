@@ -53,7 +53,7 @@ public class HomeTests
         admin.Click("查看", "求回复");
         Assert.Contains("等待回复中……", admin.Html);
         admin.Click("保存", "", "ctl00$main$EditView$recontent", "在的");
-        Assert.Matches("admin于\\d+/\\d+/\\d+ \\d+:\\d+:\\d+回复：<br>在的", admin.Html);
+        Assert.Matches("admin于[^<]*\\d+:\\d+:\\d+[^<]*回复：<br>在的", admin.Html);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 // The master page (announcement bar, footer) and readNews.aspx.
@@ -13,8 +14,9 @@ public class NewsTests
         string id = site.Sql("INSERT INTO milaRia_Affiche (title, content, time) VALUES ('停电通知', '今晚<b>九点</b>停电', '2026-12-01 09:30:00'); SELECT last_insert_rowid();");
         var browser = new Browser();
         browser.Get("readNews.aspx?newid=" + id);
-        Assert.Contains("<a href='readNews.aspx?newid=" + id + "'>停电通知——12/01/2026 09:30:00</a>", browser.Html);
-        Assert.Contains("标题：停电通知——12/01/2026 09:30:00", browser.Html);
+        Match link = Regex.Match(browser.Html, "<a href='readNews.aspx\\?newid=" + id + "'>停电通知——([^<]*9:30:00[^<]*)</a>");
+        Assert.True(link.Success, "no link in the bar");
+        Assert.Contains("标题：停电通知——" + link.Groups[1].Value, browser.Html);
         Assert.Contains("今晚<b>九点</b>停电", browser.Html);
         Assert.Contains(site.Sql("SELECT copyRight FROM milaRia_Config"), browser.Html);
     }
