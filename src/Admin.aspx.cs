@@ -51,9 +51,9 @@ public partial class Admin : System.Web.UI.Page
         }
         else
         {
-            if (!IsPostBack)
+            if (!IsPostBack && milaRiaConfig.basicConfig.manageValidate())
             {
-                //处理文件操作
+                //处理文件操作 只给管理员
                 StreamReader editFile = File.OpenText(Server.MapPath("Web.config"));
                 configEdit.Text = editFile.ReadToEnd();
                 editFile.Close();
@@ -68,7 +68,8 @@ public partial class Admin : System.Web.UI.Page
         if (username.Text == ConfigurationManager.AppSettings["管理员"].ToString() && password.Text == ConfigurationManager.AppSettings["管理密码"].ToString())
         {
             Response.Cookies["milaRia"]["Admin"] = username.Text;
-            Response.Cookies["milaRia"]["Password"] = password.Text;
+            Response.Cookies["milaRia"]["Password"] = milaRiaConfig.basicConfig.passwordHash(password.Text);
+            configEdit.Text = File.ReadAllText(Server.MapPath("Web.config"));
             AdminTable.Visible = false;
             configTable.Visible = true;
             ipTable.Visible = false;

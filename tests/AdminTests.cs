@@ -13,6 +13,8 @@ public class AdminTests
     {
         var browser = new Browser();
         browser.Get("Admin.aspx");
+        string viewState = Regex.Match(browser.Html, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+        Assert.DoesNotContain("admin888", System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(viewState)));
         browser.Post("ctl00$main$username", "admin", "ctl00$main$password", "wrong", "ctl00$main$submit", "登录");
         Assert.Contains("ctl00$main$password", browser.Html);
         Assert.DoesNotContain("ctl00$main$configEdit", browser.Html);
@@ -20,6 +22,7 @@ public class AdminTests
         Assert.Contains("ctl00$main$configEdit", browser.Html);
         Assert.Contains("&lt;add key=&quot;管理员&quot; value=&quot;admin&quot; /&gt;", browser.Html);
         Assert.Contains("ctl00$main$afficheTool", browser.Html);
+        Assert.DoesNotContain("admin888", browser.Cookies.GetCookieHeader(new System.Uri(Site.Url)));
         Assert.Contains("退出管理", browser.Get("Default.aspx"));
         browser.Get("Admin.aspx?operate=quit");
         Assert.DoesNotContain("退出管理", browser.Get("Default.aspx"));

@@ -92,7 +92,9 @@ public class Site : IDisposable
 // A browser: keeps cookies, and posts a page's form back with its fields as they stand.
 public class Browser
 {
-    readonly HttpClient http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
+    public readonly CookieContainer Cookies = new CookieContainer();
+    readonly HttpClient http;
+    public Browser() { http = new HttpClient(new HttpClientHandler { CookieContainer = Cookies }); }
     Uri page;
     public string Html;
 

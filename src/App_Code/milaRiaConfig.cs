@@ -186,13 +186,18 @@ public class milaRiaConfig
             conn.Close();                      	//关闭数据库
             return oneString;                 	//返回版权文本
         }
+        //管理密码的散列 Cookie中只保存散列 不保存明文密码
+        public static string passwordHash(string password)
+        {
+            return BitConverter.ToString(System.Security.Cryptography.SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(password)));
+        }
         //管理员权限验证
         public static bool manageValidate()
         {
             if (!(HttpContext.Current.Request.Cookies["milaRia"] == null || HttpContext.Current.Request.Cookies["milaRia"] == null))
             {
                 //进一步检测合法性
-                if ((ConfigurationManager.AppSettings["管理密码"].ToString() == HttpContext.Current.Request.Cookies["milaRia"]["Password"].ToString()) && (ConfigurationManager.AppSettings["管理员"].ToString() == (HttpContext.Current.Request.Cookies["milaRia"]["Admin"].ToString())))
+                if ((passwordHash(ConfigurationManager.AppSettings["管理密码"].ToString()) == HttpContext.Current.Request.Cookies["milaRia"]["Password"].ToString()) && (ConfigurationManager.AppSettings["管理员"].ToString() == (HttpContext.Current.Request.Cookies["milaRia"]["Admin"].ToString())))
                 {
                     return true;
                 }
