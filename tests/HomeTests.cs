@@ -18,6 +18,8 @@ public class HomeTests
         browser.Get("Default.aspx");
         Assert.Contains("Page 1 of " + pages, browser.Html);
         Assert.Contains("<td>翻页10</td>", browser.Html);
+        Assert.Contains("第" + site.Sql("SELECT COUNT(*) FROM milaRia_Text") + "条", browser.Html);
+        Assert.Contains("留言人：翻页10", browser.Html);
         string pager = Regex.Match(browser.Html, "name=\"([^\"]*PageDropDownList)\"").Groups[1].Value;
         browser.Post(pager, "2", "__EVENTTARGET", pager);
         Assert.Contains("Page 2 of " + pages, browser.Html);

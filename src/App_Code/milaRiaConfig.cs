@@ -17,7 +17,7 @@ public class milaRiaConfig
     public static DataSet GetAuthorsByState(string EXID)
     {
         int number = 0;                    //初始化自加字段
-        bool state = true;                //判断基准值
+        bool state = EXID == null;        //判断基准值 找到EXID时为真
         string strExecute = "select EXID from [milaRia_Text]";  //定义一个SQL字符串
         OleDbConnection conn = dataOperate.openData();        //开启数据库
         OleDbDataReader rs = dataOperate.rdData(strExecute, conn);    //得到SQL查询
@@ -26,6 +26,7 @@ public class milaRiaConfig
             number++;                        //自身相加
             if (Convert.ToString(rs["EXID"]) == EXID)
             {
+                state = true;
                 break;
             }
         }
@@ -36,7 +37,7 @@ public class milaRiaConfig
             OleDbDataReader rr = dataOperate.rdData(strExecute, conn);    //得到SQL查询
             if (rr.Read())
             {
-                EXID = rr["EXID"].ToString();
+                do { EXID = rr["EXID"].ToString(); } while (rr.Read()); //读到最后一条记录
             }
             else
             {
