@@ -86,6 +86,8 @@ public class AdminTests
             Assert.DoesNotContain("你的IP已被被屏蔽", visitor.Get("Default.aspx"));
             admin.Click("Delete", "<td>127.0.0.255</td>");
             Assert.Equal("0", site.Sql("SELECT COUNT(*) FROM milaRia_IPShield"));
+            admin.Click("添加", "", admin.Field("起始IP"), "127.0.0", admin.Field("结束IP"), "127.0.0.255", admin.Field("启用"), "on");
+            Assert.DoesNotContain("你的IP已被被屏蔽", visitor.Get("Default.aspx"));
         }
         finally { site.Sql("DELETE FROM milaRia_IPShield"); }
     }

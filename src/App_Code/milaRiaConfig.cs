@@ -397,16 +397,23 @@ public class milaRiaConfig
             bool state = false;
             OleDbConnection conn = dataOperate.openData();        		//开启数据库
             OleDbDataReader rs = dataOperate.rdData(strExecute, conn);    	//得到SQL查询
-            while (rs.Read())
+            long startip, ip, endip;
+            try
             {
-                //数据库的值是启用，并且比较数值大小是否在区间
-                if (Convert.ToBoolean(rs["status"]) && Convert.ToInt64(IPConversion(rs["startip"].ToString())) <= Convert.ToInt64(IPConversion(HttpContext.Current.Request.UserHostAddress)) && Convert.ToInt64(IPConversion(HttpContext.Current.Request.UserHostAddress)) <= Convert.ToInt64(IPConversion(rs["endip"].ToString())))
+                while (rs.Read())
                 {
-                    state = true;
-                    break;
+                    //数据库的值是启用，并且比较数值大小是否在区间 无法转换的IP（如IPv6）不在任何区间
+                    if (Convert.ToBoolean(rs["status"]) && long.TryParse(IPConversion(rs["startip"].ToString()), out startip) && long.TryParse(IPConversion(HttpContext.Current.Request.UserHostAddress), out ip) && long.TryParse(IPConversion(rs["endip"].ToString()), out endip) && startip <= ip && ip <= endip)
+                    {
+                        state = true;
+                        break;
+                    }
                 }
             }
-            conn.Close();                      	//关闭数据库
+            finally
+            {
+                conn.Close();                      	//关闭数据库
+            }
             return state;   
         }
         //IP转换为数字
