@@ -28,16 +28,18 @@ public class AddNewTests
     public void KeywordFilterRefusesOnlyWhenOn()
     {
         var browser = new Browser();
-        browser.Get("AddNew.aspx");
-        Assert.Contains("您的留言中包含不文明或非法内容，本次留言视为无效！", Sign(browser, "过滤者", "一起去赌博吧"));
-        Assert.Equal("0", site.Sql("SELECT COUNT(*) FROM milaRia_Text WHERE username = '过滤者'"));
-        site.Setting("开启过滤", "false");
+        site.Setting("关键词设置", "赌博|");
         try
         {
+            browser.Get("AddNew.aspx");
+            Assert.Contains("您的留言中包含不文明或非法内容，本次留言视为无效！", Sign(browser, "过滤者", "一起去赌博吧"));
+            Assert.Equal("0", site.Sql("SELECT COUNT(*) FROM milaRia_Text WHERE username = '过滤者'"));
+            Assert.Contains("恭喜，留言成功！", Sign(browser, "未过滤者", "你好"));
+            site.Setting("开启过滤", "false");
             browser.Get("AddNew.aspx");
             Assert.Contains("恭喜，留言成功！", Sign(browser, "过滤者", "一起去赌博吧"));
             Assert.Equal("1", site.Sql("SELECT COUNT(*) FROM milaRia_Text WHERE username = '过滤者'"));
         }
-        finally { site.Setting("开启过滤", "true"); }
+        finally { site.Setting("开启过滤", "true"); site.Setting("关键词设置", "赌博|诈骗|广告"); }
     }
 }

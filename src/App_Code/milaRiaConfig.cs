@@ -245,7 +245,7 @@ public class milaRiaConfig
         public static bool contentFiltrate(string textstr)
         {
             bool state = false;
-            string[] numString = (ConfigurationManager.AppSettings["关键词设置"].ToString()).Split('|'); //数组分离
+            string[] numString = (ConfigurationManager.AppSettings["关键词设置"].ToString()).Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries); //数组分离 空关键词不参与检查
             if (numString.Length > 0)
             {
                 foreach(string fs in numString)
