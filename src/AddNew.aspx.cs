@@ -153,12 +153,13 @@ string[] strPic = {"image1.gif","image2.gif","image3.gif","image4.gif","image5.g
  //执行添加留言的方法
  public void addnew()
  {
+  OleDbConnection myConn=null;
   try
   {
    //添加留言的SQL语句
    string strInsert="INSERT INTO milaRia_Text(username, oicq, email, homepage, address, title, content, headpic, ip, ipclime, ipinfo) "+
    "VALUES (@username, @oicq, @email, @homepage, @address, @title, @content, @headpic, @ip, @ipclime, @ipinfo)";
-   OleDbConnection myConn=milaRiaConfig.dataOperate.openData();
+   myConn=milaRiaConfig.dataOperate.openData();
    OleDbCommand myInsertCommand =new OleDbCommand(strInsert , myConn );
    myInsertCommand.Parameters.Add( new OleDbParameter("@username", OleDbType.LongVarChar, 50));
    myInsertCommand.Parameters["@username"].Value = this.username.Text;
@@ -199,6 +200,7 @@ string[] strPic = {"image1.gif","image2.gif","image3.gif","image4.gif","image5.g
   }
   catch
   {
+   if(myConn!=null) myConn.Close();
    this.msg.Text="<font color='#ff0000'>对不起，出现未知错误！留言失败！</font>";
   }
  }  
