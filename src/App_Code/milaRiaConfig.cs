@@ -48,12 +48,12 @@ public class milaRiaConfig
         //处理显示项支持
         bool html = true;
         bool ubb = true;
-        bool fcae = true;
-        bool OneAdmin = true;
+        bool face = true;
+        bool auditing = true;
         if (ConfigurationManager.AppSettings["HTML支持"].ToString().ToLower() == "false") html = false;
         if (ConfigurationManager.AppSettings["UBB支持"].ToString().ToLower() == "false") ubb = false;
-        if (ConfigurationManager.AppSettings["表情支持"].ToString().ToLower() == "false") fcae = false;
-        if (ConfigurationManager.AppSettings["开启审核"].ToString().ToLower() == "false") OneAdmin = false;
+        if (ConfigurationManager.AppSettings["表情支持"].ToString().ToLower() == "false") face = false;
+        if (ConfigurationManager.AppSettings["开启审核"].ToString().ToLower() == "false") auditing = false;
         //采用传统方式得到列表
         DataSet myDataSet = new DataSet(); 
         if (state)
@@ -62,18 +62,18 @@ public class milaRiaConfig
             OleDbConnection myConn = new OleDbConnection(strConnection); //通过OLEDB属性生成连接器
 
             string SQLQuery = "SELECT * FROM [milaRia_Text] WHERE (EXID=@EXID)"; //定义一个单表查询的SQL语句
-            OleDbCommand ooldbcom =new OleDbCommand();               //定义一个选择操作在对应的数据库命令
-            ooldbcom.Connection =myConn;                     //把选择操作关联到数据连接
-            ooldbcom.CommandType =CommandType.Text;              //声明为使用SQL语言的文本类型
-            ooldbcom.CommandText =SQLQuery;                   //把选择操作关联到查询语句
+            OleDbCommand myCommand =new OleDbCommand();               //定义一个选择操作在对应的数据库命令
+            myCommand.Connection =myConn;                     //把选择操作关联到数据连接
+            myCommand.CommandType =CommandType.Text;              //声明为使用SQL语言的文本类型
+            myCommand.CommandText =SQLQuery;                   //把选择操作关联到查询语句
             //将参数传递给SQL
             OleDbParameter param = new OleDbParameter();         //定义一个参数传递对象
             param.ParameterName = "@EXID";            //参数是column4=必须与查询语句中的名称一致
             param.Value = EXID;                      //参数是column4=number应该传进来的一个对应的变量值
             param.DbType = DbType.StringFixedLength;   //参数应该属于什么数据类型
-            ooldbcom.Parameters.Add(param);           //将参数添加到命令中去以完成整个的构建
+            myCommand.Parameters.Add(param);           //将参数添加到命令中去以完成整个的构建
             //以下是数据显示的过程
-            OleDbDataAdapter adapter =new OleDbDataAdapter(ooldbcom); //定义一个通道以适配器的方式与数据库通讯
+            OleDbDataAdapter adapter =new OleDbDataAdapter(myCommand); //定义一个通道以适配器的方式与数据库通讯
             DataSet ds=new DataSet (); //定义一个数据集以存放查询的结果
             adapter.Fill (ds,"milaRia_Text"); //把查询的结果放到定义的数据集中去
             //以下是数据的过滤
@@ -126,11 +126,11 @@ public class milaRiaConfig
             {
                 myDataTable.Rows[0]["filtrateCode"] = syntaxAbet.ubb(myDataTable.Rows[0]["filtrateCode"].ToString()); //进行UBB解析代码
             }
-            if (fcae)
+            if (face)
             {
                 myDataTable.Rows[0]["filtrateCode"] = syntaxAbet.face(myDataTable.Rows[0]["filtrateCode"].ToString()); //进行表情转换代码
             }
-            if (OneAdmin && !Convert.ToBoolean(myDataTable.Rows[0]["auditing"])) //审核支持 能够得到正确的显示
+            if (auditing && !Convert.ToBoolean(myDataTable.Rows[0]["auditing"])) //审核支持 能够得到正确的显示
             {
                 myDataTable.Rows[0]["filtrateCode"] = "";  //得到正确的显示 清空内容
                 myDataTable.Rows[0]["recontent"] = "等待管理员审核"; 
@@ -151,11 +151,11 @@ public class milaRiaConfig
         string strConnection = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + HttpContext.Current.Server.MapPath(ConfigurationManager.ConnectionStrings["数据库地址"].ConnectionString); //获得连接字符串
         OleDbConnection myConn = new OleDbConnection(strConnection);
         string SQLQuery = "SELECT * FROM [milaRia_Text] ORDER BY time DESC";
-        OleDbCommand ooldbcom = new OleDbCommand();
-        ooldbcom.Connection = myConn;
-        ooldbcom.CommandType = CommandType.Text;
-        ooldbcom.CommandText = SQLQuery;
-        OleDbDataAdapter adapter = new OleDbDataAdapter(ooldbcom);
+        OleDbCommand myCommand = new OleDbCommand();
+        myCommand.Connection = myConn;
+        myCommand.CommandType = CommandType.Text;
+        myCommand.CommandText = SQLQuery;
+        OleDbDataAdapter adapter = new OleDbDataAdapter(myCommand);
         DataSet ds = new DataSet();
         adapter.Fill(ds, "milaRia_Text");
         DataTable myDataTable = new DataTable();    //定义一个数据表
@@ -245,12 +245,12 @@ public class milaRiaConfig
         public static bool contentFiltrate(string textstr)
         {
             bool state = false;
-            string[] numString = (ConfigurationManager.AppSettings["关键词设置"].ToString()).Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries); //数组分离 空关键词不参与检查
-            if (numString.Length > 0)
+            string[] keywords = (ConfigurationManager.AppSettings["关键词设置"].ToString()).Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries); //数组分离 空关键词不参与检查
+            if (keywords.Length > 0)
             {
-                foreach(string fs in numString)
+                foreach(string keyword in keywords)
                 {
-                    if (!(textstr.IndexOf(fs) == -1))
+                    if (!(textstr.IndexOf(keyword) == -1))
                     {
                         state = true;
                     }
