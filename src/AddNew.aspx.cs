@@ -164,14 +164,14 @@ string[] strPic = {"image1.gif","image2.gif","image3.gif","image4.gif","image5.g
    myInsertCommand.Parameters.Add( new OleDbParameter("@username", OleDbType.LongVarChar, 50));
    myInsertCommand.Parameters["@username"].Value = this.username.Text;
    
-   myInsertCommand.Parameters.Add(new OleDbParameter(" @oicq", OleDbType.LongVarChar,15));
-   myInsertCommand.Parameters[" @oicq"].Value = oicq.Text;
+   myInsertCommand.Parameters.Add(new OleDbParameter("@oicq", OleDbType.LongVarChar,15));
+   myInsertCommand.Parameters["@oicq"].Value = oicq.Text;
    
-   myInsertCommand.Parameters.Add(new OleDbParameter(" @email", OleDbType.LongVarChar, 255));
-   myInsertCommand.Parameters[" @email"].Value = email.Text;
+   myInsertCommand.Parameters.Add(new OleDbParameter("@email", OleDbType.LongVarChar, 255));
+   myInsertCommand.Parameters["@email"].Value = email.Text;
    
-   myInsertCommand.Parameters.Add(new OleDbParameter(" @homepage", OleDbType.LongVarChar, 255));
-   myInsertCommand.Parameters[" @homepage"].Value = homepage.Text;
+   myInsertCommand.Parameters.Add(new OleDbParameter("@homepage", OleDbType.LongVarChar, 255));
+   myInsertCommand.Parameters["@homepage"].Value = homepage.Text;
    
    myInsertCommand.Parameters.Add(new OleDbParameter("@address", OleDbType.LongVarChar,100));
    myInsertCommand.Parameters["@address"].Value = address.Text;

@@ -11,7 +11,7 @@ public partial class _Default : System.Web.UI.Page
    protected void Page_Init(object sender, EventArgs e)
    {
    //初始化设置每页留言的数量
-   milaRiaTextList.PageSize = (System.Int16)Convert.ToInt16(ConfigurationManager.AppSettings["每页留言数"]);
+   milaRiaTextList.PageSize = Convert.ToInt16(ConfigurationManager.AppSettings["每页留言数"]);
    
    //动态生成编辑数据记录的SQL语句
    EditList.DeleteCommand = "DELETE FROM [milaRia_Text] WHERE [EXID] = @EXID";

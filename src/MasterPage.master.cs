@@ -13,7 +13,7 @@ public partial class MasterPage : System.Web.UI.MasterPage
  protected void Page_Load(object sender, EventArgs e)
  {
   //判断是否在IP封锁在名单中
-  if(milaRiaConfig.ipQuery.IPShield()==true && milaRiaConfig.basicConfig.manageValidate()==false && this.Request.FilePath.ToString().ToLower().IndexOf("admin.aspx")==-1)
+  if(milaRiaConfig.ipQuery.IPShield()==true && milaRiaConfig.basicConfig.manageValidate()==false && this.Request.FilePath.ToLower().IndexOf("admin.aspx")==-1)
   {
    this.milaRiaMainContent.Visible=false;
    this.ipMsg.Visible=true;
@@ -22,7 +22,7 @@ public partial class MasterPage : System.Web.UI.MasterPage
                     + "'>"+ ConfigurationManager.AppSettings["网站EMAIL"].ToString()+"</a>";
   }
 
-  if(ConfigurationManager.AppSettings["运行状态"].ToString().ToLower()=="false" && milaRiaConfig.basicConfig.manageValidate()==false && this.Request.FilePath.ToString().ToLower().IndexOf("admin.aspx")==-1 )
+  if(ConfigurationManager.AppSettings["运行状态"].ToString().ToLower()=="false" && milaRiaConfig.basicConfig.manageValidate()==false && this.Request.FilePath.ToLower().IndexOf("admin.aspx")==-1 )
   {
    this.milaRiaMainContent.Visible=false;
    this.ipMsg.Visible=true;

@@ -77,8 +77,7 @@ public class milaRiaConfig
             DataSet ds=new DataSet (); //定义一个数据集以存放查询的结果
             adapter.Fill (ds,"milaRia_Text"); //把查询的结果放到定义的数据集中去
             //以下是数据的过滤
-            DataTable myDataTable = new DataTable();    //定义一个数据表
-            myDataTable = ds.Tables["milaRia_Text"];        //把数据查询结果集赋给数据表
+            DataTable myDataTable = ds.Tables["milaRia_Text"];        //把数据查询结果集赋给数据表
             myDataTable.Columns.Add("filtrateCode");   //在数据表中添加一个检查字段
             myDataTable.Columns.Add("num");         //添加序号
             myDataTable.Columns.Add("info");         //添加详细信息
@@ -158,8 +157,7 @@ public class milaRiaConfig
         OleDbDataAdapter adapter = new OleDbDataAdapter(myCommand);
         DataSet ds = new DataSet();
         adapter.Fill(ds, "milaRia_Text");
-        DataTable myDataTable = new DataTable();    //定义一个数据表
-        myDataTable = ds.Tables["milaRia_Text"];        //把数据查询结果集赋给数据表
+        DataTable myDataTable = ds.Tables["milaRia_Text"];        //把数据查询结果集赋给数据表
         myDataTable.Columns.Add("serialnumber");   //添加序号
         for (int i = 0; i < myDataTable.Rows.Count; i++) //进行数据表序号的添加
         {
@@ -195,7 +193,7 @@ public class milaRiaConfig
         //管理员权限验证
         public static bool manageValidate()
         {
-            if (!(HttpContext.Current.Request.Cookies["milaRia"] == null || HttpContext.Current.Request.Cookies["milaRia"] == null))
+            if (HttpContext.Current.Request.Cookies["milaRia"] != null)
             {
                 //进一步检测合法性
                 if ((passwordHash(ConfigurationManager.AppSettings["管理密码"].ToString()) == HttpContext.Current.Request.Cookies["milaRia"]["Password"].ToString()) && (ConfigurationManager.AppSettings["管理员"].ToString() == (HttpContext.Current.Request.Cookies["milaRia"]["Admin"].ToString())))
