@@ -396,12 +396,13 @@ public class milaRiaConfig
             OleDbConnection conn = dataOperate.openData();        		//开启数据库
             OleDbDataReader rs = dataOperate.rdData(strExecute, conn);    	//得到SQL查询
             long startip, ip, endip;
+            bool ipKnown = long.TryParse(IPConversion(HttpContext.Current.Request.UserHostAddress), out ip); //访问者的IP只转换一次
             try
             {
                 while (rs.Read())
                 {
                     //数据库的值是启用，并且比较数值大小是否在区间 无法转换的IP（如IPv6）不在任何区间
-                    if (Convert.ToBoolean(rs["status"]) && long.TryParse(IPConversion(rs["startip"].ToString()), out startip) && long.TryParse(IPConversion(HttpContext.Current.Request.UserHostAddress), out ip) && long.TryParse(IPConversion(rs["endip"].ToString()), out endip) && startip <= ip && ip <= endip)
+                    if (Convert.ToBoolean(rs["status"]) && long.TryParse(IPConversion(rs["startip"].ToString()), out startip) && ipKnown && long.TryParse(IPConversion(rs["endip"].ToString()), out endip) && startip <= ip && ip <= endip)
                     {
                         state = true;
                         break;
